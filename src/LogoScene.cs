@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Empty scene script; Start does nothing.
+/// </summary>
+public class LogoScene : MonoBehaviour {
+
+	void Start () {
+	}
+}
