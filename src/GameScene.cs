@@ -5,7 +5,6 @@ using I2.Loc;
 using MovementEffects;
 using System;
 using System.Collections.Generic;
-using UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using EasyMobile;
-using UnityEngine.UI;
 
 /// <summary>
 /// One shop entry; it keeps the product it was shown with and passes itself to the shop on a tap.
