@@ -45,8 +45,7 @@ public static class Player {
 		if (!pressed) {
 			Console.WriteLine ("not on screen: " + name);
 		}
-		Engine.Step ();
-		Engine.Step ();
+		Engine.Run (0.15f);
 		return pressed;
 	}
 
@@ -67,8 +66,7 @@ public static class Player {
 
 	public static void Back () {
 		Engine.PressKey (KeyCode.Escape);
-		Engine.Step ();
-		Engine.Step ();
+		Engine.Run (0.15f);
 	}
 
 	public static void Wait (float seconds) {

@@ -7,7 +7,7 @@ public static class Program {
 		Engine.Reset (args.Length > 0 ? args[0] : "saves");
 		Scenes.Register ();
 		Engine.LoadScene ("LogoScene");
-		Engine.Step ();
+		Engine.Run (0.1f);
 		string line;
 		while (!Engine.quit && (line = Console.ReadLine ()) != null) {
 			Console.WriteLine ("> " + line);

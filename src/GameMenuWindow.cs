@@ -91,7 +91,7 @@ public class GameMenuWindow : MonoBehaviour {
 			// must be set before loading it.
 			CollectionScene.stage_id = GameScene.stage_id ;
 			CollectionScene.previous_scene_name = "GameScene" ;
-			SceneManager.LoadScene( "CollectionScene" ) ;
+			game_scene.SaveGame_And_LoadScene( "CollectionScene" ) ;
 
 		} else if ( btn == shop_button ) {
 		}

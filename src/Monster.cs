@@ -65,8 +65,8 @@ public class Monster
 	{
 		get
 		{
-			// This key holds only monster_id, so the same id in different stages shares one date.
-			string date_string = DB.GetString( string.Format( "mon_{0}_first_hatch_at", monster_id ), null );
+			// Keyed by stage and monster, like the counts, so each stage's monster keeps its own date.
+			string date_string = DB.GetString( string.Format( "stage_{0}_mon_{1}_first_hatch_at", stage_id, monster_id ), null );
 			if ( date_string == null || date_string.Length == 0 )
 				return DateTime.Parse( "2000/01/01 00:00:00" );
 			
@@ -74,7 +74,7 @@ public class Monster
 		}
 		set
 		{
-			string key = string.Format( "mon_{0}_first_hatch_at", monster_id );
+			string key = string.Format( "stage_{0}_mon_{1}_first_hatch_at", stage_id, monster_id );
 			string val = value.ToDBFormatString();
 			DB.SetString( key, val );
 		}

@@ -32,7 +32,7 @@ namespace UnityEngine
 		static Dictionary<(Type, string), MethodInfo> method_cache = new Dictionary<(Type, string), MethodInfo> ();
 
 		public static void Reset (string folder) {
-			foreach (GameObject go in objects) {
+			foreach (GameObject go in objects.ToArray ()) {
 				go.MarkDestroyed ();
 			}
 			objects.Clear ();
