@@ -43,7 +43,7 @@ public static class Player {
 		GameObject go = Find (name, o => o.GetComponent<tk2dButton> () != null || o.GetComponent<tk2dUIItem> () != null);
 		bool pressed = go != null && (go.GetComponent<tk2dButton> ()?.Press () ?? go.GetComponent<tk2dUIItem> ().Click ());
 		if (!pressed) {
-			Console.WriteLine ("not on screen: " + name);
+			Console.WriteLine ((go == null ? "not on screen: " : "cannot be pressed now: ") + name);
 		}
 		Engine.Run (0.15f);
 		return pressed;
