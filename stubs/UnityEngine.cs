@@ -544,8 +544,6 @@ namespace UnityEngine
 			return t;
 		}
 
-		public int childCount { get { return children.Count; } }
-
 		public IEnumerator GetEnumerator () {
 			return children.ToArray ().GetEnumerator ();
 		}
@@ -607,10 +605,6 @@ namespace UnityEngine
 
 		public void CancelInvoke (string method) {
 			Engine.invokes.RemoveAll (i => i.owner == this && i.method == method);
-		}
-
-		public void CancelInvoke () {
-			Engine.invokes.RemoveAll (i => i.owner == this);
 		}
 	}
 
@@ -818,10 +812,8 @@ namespace UnityEngine
 		}
 
 		public static Vector3 zero { get { return new Vector3 (0, 0, 0); } }
-		public static Vector3 one { get { return new Vector3 (1, 1, 1); } }
 		public static Vector3 left { get { return new Vector3 (-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3 (1, 0, 0); } }
-		public static Vector3 up { get { return new Vector3 (0, 1, 0); } }
 		public static Vector3 down { get { return new Vector3 (0, -1, 0); } }
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
@@ -852,9 +844,6 @@ namespace UnityEngine
 		public static Color grey { get { return new Color (0.5f, 0.5f, 0.5f); } }
 		public static Color red { get { return new Color (1, 0, 0); } }
 		public static Color blue { get { return new Color (0, 0, 1); } }
-
-		public static bool operator == (Color a, Color b) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
-		public static bool operator != (Color a, Color b) { return !(a == b); }
 	}
 
 	public struct Rect {
