@@ -113,10 +113,12 @@ namespace EasyMobile
 	// The product names come from the game's settings file, Resources/products.txt.
 	public static class EM_Settings {
 		public class IAPSettings {
+			IAPProduct[] products;
+
 			public IAPProduct[] Products {
 				get {
-					return File.ReadAllLines (Path.Combine (AppContext.BaseDirectory, "Resources", "products.txt"))
-						.Where (l => l.Trim ().Length > 0).Select (l => new IAPProduct { Name = l.Trim () }).ToArray ();
+					return products ?? (products = File.ReadAllLines (Path.Combine (AppContext.BaseDirectory, "Resources", "products.txt"))
+						.Where (l => l.Trim ().Length > 0).Select (l => new IAPProduct { Name = l.Trim () }).ToArray ());
 				}
 			}
 		}

@@ -127,10 +127,7 @@ namespace UnityEngine
 				throw new ArgumentException ("no scene named " + name);
 			}
 			foreach (GameObject go in objects.Where (o => o.transform.parent == null && !o.keep).ToArray ()) {
-				if (go.activeSelf) {
-					go.SetActive (false);
-				}
-				go.DestroyNow ();
+				Object.Destroy (go);
 			}
 			Console.WriteLine ("scene: " + name);
 			loading = true;
