@@ -155,6 +155,7 @@ public static class Scenes {
 		PrivacyPolicyWindow win = Add<PrivacyPolicyWindow> (Obj ("PrivacyPolicyWindow"));
 		win.root = Obj ("root", win);
 		Fill (win, win.root.transform);
+		Add<tk2dUIItem> (win.link_label.gameObject).OnClick += () => win.gameObject.SendMessage ("On_LinkButtonClick");
 	}
 
 	static void BuildMap () {

@@ -404,6 +404,13 @@ namespace UnityEngine
 			return this.tag == tag;
 		}
 
+		// Calls the named method, private ones too, on each script of this object.
+		public void SendMessage (string method_name) {
+			foreach (MonoBehaviour mb in components.OfType<MonoBehaviour> ().ToArray ()) {
+				Engine.Send (mb, method_name);
+			}
+		}
+
 		public void SetActive (bool value) {
 			if (value == active_self) {
 				return;

@@ -11,6 +11,9 @@ public class JobTests : World {
 		Load ("LogoScene");
 		Assert.Contains ("log: Console Pro Remote Server is disabled", Output);
 		Assert.Equal ("Privacy Policy", Text ("title_label"));
+		Assert.True (Player.Press ("link_label"));
+		Assert.Contains ("open: https://garvelix.example/privacy", Output);
+		Assert.True (Shown ("ok_button"));
 		Assert.True (Player.Press ("ok_button"));
 		Engine.Run (0.1f);
 		Assert.Equal (1, PlayerPrefs.GetInt ("is_privacy_policy_20180522_agree"));
