@@ -13,7 +13,7 @@ public static class Player {
 	}
 
 	public static GameObject Find (string name, Func<GameObject, bool> match = null) {
-		return Engine.objects.FirstOrDefault (o => (o.Path () == name || o.Path ().EndsWith ("/" + name)) && OnScreen (o) && (match == null || match (o)));
+		return Engine.objects.FirstOrDefault (o => o.PathEndsIn (name) && OnScreen (o) && (match == null || match (o)));
 	}
 
 	public static List<string> Look () {

@@ -485,11 +485,17 @@ namespace UnityEngine
 
 		// A scene object by name, or by a path of names ending in it.
 		public static GameObject Find (string name) {
-			return Engine.objects.FirstOrDefault (o => o.activeInHierarchy && (o.Path () == name || o.Path ().EndsWith ("/" + name)));
+			return Engine.objects.FirstOrDefault (o => o.activeInHierarchy && o.PathEndsIn (name));
 		}
 
 		public string Path () {
 			return transform.parent == null ? name : transform.parent.gameObject.Path () + "/" + name;
+		}
+
+		// True when the object's path is the name or ends in it.
+		public bool PathEndsIn (string name) {
+			string path = Path ();
+			return path == name || path.EndsWith ("/" + name);
 		}
 	}
 
