@@ -727,6 +727,7 @@ public class GameScene : MonoBehaviour
 			// Picking up an item restarts its timer from full. The coroutine ends when the time
 			// counts down to 0.
 			remain_weapon_time = Loc.GetInt("config__weapon_time");
+			Timing.KillCoroutines("CountDown_Weapon");
 			Timing.RunCoroutine(CountDown_Weapon(), "CountDown_Weapon");
 
 			weapon_music.PlayBackground(true);
@@ -737,6 +738,7 @@ public class GameScene : MonoBehaviour
 			ReadyCoin();
 
 			remain_coin_time = Loc.GetInt("config__coin_time");
+			Timing.KillCoroutines("CountDown_Coin");
 			Timing.RunCoroutine(CountDown_Coin(), "CountDown_Coin");
 
 			coin_music.PlayBackground(true);

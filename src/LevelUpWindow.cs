@@ -94,7 +94,7 @@ public class LevelUpWindow : MonoBehaviour {
 	{
 		if (btn == background || btn == close_button) {
 			Hide ();
-		}else if (btn == level_up_button) {
+		}else if (btn == level_up_button && (item_type != LevelUpButton.ItemType.Weapon || DB.WeaponLevel < Loc.GetInt ("config__fly_item_max_level"))) {
 			// Coins are deducted before the level rises, and UpdatePrice runs only afterwards, so
 			// the next price is computed from the new level.
 			if (DB.Coin >= level_up_price) {
@@ -111,11 +111,12 @@ public class LevelUpWindow : MonoBehaviour {
 				}
 				level_up_ps.Play();
 				level_up_msg.gameObject.SetActive (true);
-				// Kill the previous float and reset to y = 1 so quick repeated upgrades restart
-				// the message from the same spot, moving to y = 2 over one second.
+				// Kill the previous float and its pending hide, and reset to y = 1 so quick repeated
+				// upgrades restart the message from the same spot, moving to y = 2 over one second.
 				level_up_msg.DOKill();
 				level_up_msg.SetLocalY (1f);
 				level_up_msg.DOLocalMoveY(1f, 1f).SetRelative().SetEase(Ease.Linear);
+				StopAllCoroutines ();
 				StartCoroutine (HideLevelUpMessageLabel(1f));
 				UpdatePrice() ;
 				gameScene.UpdateItemLevel ();

@@ -41,7 +41,7 @@ public class MonsterSlot : MonoBehaviour {
         monster.SetSize(1);
         // Any earlier bob tween is killed and the y position reset, so repeated Refresh calls do
         // not stack animations or drift.
-        monster.DOKill();
+        monster.transform.DOKill();
         monster.transform.SetLocalY(0);
         if ( has_monster )
         {

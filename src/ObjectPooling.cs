@@ -191,11 +191,10 @@ public class ObjectPooling : MonoBehaviour {
 
 #region WEAPON
 	public void LoadWeaponFx ( int weapon_level ) {
-		// Old effects are only deactivated, not destroyed, before the slots are replaced with ones
-		// for the new level.
+		// Old effects are destroyed before the slots are replaced with ones for the new level.
 		for ( int i = 0 ; i < fx_pool_size ; i ++ ) {
 			if ( weapon_fx_pool[ i ] != null ) {
-				weapon_fx_pool[ i ].gameObject.SetActive( false ) ;
+				Destroy( weapon_fx_pool[ i ].gameObject ) ;
 			}
 		}
 		for ( int i = 0 ; i < fx_pool_size ; i ++ ) {

@@ -605,6 +605,10 @@ namespace UnityEngine
 			return new Coroutine ();
 		}
 
+		public void StopAllCoroutines () {
+			Engine.routines.RemoveAll (r => r.owner == this);
+		}
+
 		public void Invoke (string method, float delay) {
 			Engine.invokes.Add (new Invocation { owner = this, method = method, at = Engine.now + delay });
 		}

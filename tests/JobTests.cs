@@ -120,6 +120,8 @@ public class JobTests : World {
 
 	[Fact]
 	public void TheFlyingWeaponStartsWeaponTimeAndTheTutorialGoes () {
+		// A seed that flies a second weapon while the first one's time runs.
+		UnityEngine.Random.InitState (2);
 		Stage (1);
 		Transform finger = Get<Transform> ("GameScene/weapon").Find ("weapon_tuto_finger");
 		Assert.True (finger.gameObject.activeSelf);
@@ -130,6 +132,10 @@ public class JobTests : World {
 		Assert.Equal ("28", Text ("egg_hp_label"));
 		Assert.True (DB.GetBool ("is_fly_item_tuto_ok"));
 		Assert.False (finger.gameObject.activeSelf);
+		Assert.True (WaitFor (() => Shown ("GameScene/weapon"), 10));
+		Assert.True (Player.Press ("GameScene/weapon"));
+		Player.Wait (1.5f);
+		Assert.Equal ("9", Text ("fly_item_time_label"));
 		Player.Wait (10);
 		Player.Tap ("egg");
 		Assert.Equal ("27", Text ("egg_hp_label"));
@@ -143,6 +149,10 @@ public class JobTests : World {
 		Player.Tap ("egg", 3);
 		Assert.Equal (15, DB.Coin);
 		Assert.Equal ("15", Text ("coin_count_label"));
+		Assert.True (WaitFor (() => Shown ("GameScene/coin"), 10));
+		Assert.True (Player.Press ("GameScene/coin"));
+		Player.Wait (1.5f);
+		Assert.Equal ("9", Text ("fly_item_time_label"));
 	}
 
 	[Fact]
@@ -263,6 +273,8 @@ public class JobTests : World {
 		Assert.Equal (1, new Monster (1, 9).Count);
 		Assert.Equal (20, DB.Coin);
 		Assert.Equal ("20", Text ("CollectionScene/coin_label"));
+		Transform bob = Get<Transform> ("table_1/slot_9/monster");
+		Assert.False (WaitFor (() => bob.localPosition.y > 0.031f, 2));
 		Player.Back ();
 		Assert.True (Player.Press ("left_button") || true);
 		Assert.True (Player.Press ("right_button"));
