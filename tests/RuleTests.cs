@@ -163,7 +163,7 @@ public class RuleTests : World {
 		Assert.True (Player.Press ("level_up_button"));
 		Assert.Equal (850, DB.Coin);
 		Assert.Equal ("Lv.Max", Text ("LevelUpBtn_Weapon/level_label"));
-		Player.Press ("level_up_button");
+		Assert.True (Player.Press ("level_up_button"));
 		Assert.Equal (850, DB.Coin);
 		Assert.Equal (5, DB.WeaponLevel);
 		Assert.False (Shown ("LevelUpBtn_Weapon/level_up_icon"));
