@@ -65,7 +65,7 @@ public class ChanceItemWindow : MonoBehaviour {
 		msg_label.text = chance_item.DialogMessage ;
 		// Item 1 has no coin price, so the coin button is hidden and the ad button is centred
 		// horizontally.
-		if ( chance_item_id == 1 ) {
+		if ( chance_item_id == Config.chance_item_id__coin_box ) {
 			coin_button.gameObject.SetActive( false ) ;
 			ad_button.transform.localPosition = new Vector3( 0f, ad_button_origin_local_pos.y, ad_button_origin_local_pos.z ) ;
 		} else {
@@ -129,7 +129,7 @@ public class ChanceItemWindow : MonoBehaviour {
 		root.transform.SetX( -20f ) ;
 		StartCoroutine( ShowResult() ) ;
 		// Item 1 grants coins directly; other items start a timed effect in the game scene.
-		if( chance_item.chance_item_id == 1 ) {
+		if( chance_item.chance_item_id == Config.chance_item_id__coin_box ) {
 			DB.Coin += chance_item.Value ;
 			game_scene.RefreshTopBar_CoinCount() ;
 			game_scene.HideChanceItemButton() ;

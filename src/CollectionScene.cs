@@ -39,7 +39,7 @@ public class CollectionScene : MonoBehaviour {
         AndroidBackKey.RemoveHandler(OnAndroidBackKey);
 
         // 리소스 삭제
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Config.total_stage_count; i++)
         {
             // Pooled backgrounds outlive the scene, so they are hidden rather than destroyed. This
             // relies on Start having filled the array.
@@ -67,8 +67,8 @@ public class CollectionScene : MonoBehaviour {
         // This places the table at once with no tween. For example, stage 3 gives x = (3 - 1) * -7
         // = -14.
         ExtendMethod.SetX(table_layer, (stage_id - 1) * -7);
-        stage_backgrounds = new GameObject[10];
-        for (int i = 0; i < 10; i++)
+        stage_backgrounds = new GameObject[Config.total_stage_count];
+        for (int i = 0; i < Config.total_stage_count; i++)
         {
             stage_backgrounds[i] = ObjectPooling.Instance.GetStageBackground(i + 1);
             stage_backgrounds[i].SetActive(i + 1 == stage_id);
@@ -111,7 +111,7 @@ public class CollectionScene : MonoBehaviour {
 				// position instead of stacking tweens.
 				table_layer.DOKill();
 				table_layer.DOMoveX((stage_id - 1) * -7, 0.3f).SetEase(Ease.OutElastic);
-				for( int i = 0; i < 10; i++ )
+				for( int i = 0; i < Config.total_stage_count; i++ )
 				{
 					stage_backgrounds[i].SetActive(i + 1 == stage_id);
 				}
@@ -120,12 +120,12 @@ public class CollectionScene : MonoBehaviour {
 		else if (btn == right_button)
 		{
 			// Stage 10 is the upper bound and matches the 10 pooled backgrounds.
-			if (stage_id < 10)
+			if (stage_id < Config.total_stage_count)
 			{
 				stage_id++;
 				table_layer.DOKill();
 				table_layer.DOMoveX((stage_id - 1) * -7, 0.3f).SetEase(Ease.OutElastic);
-				for (int i = 0; i < 10; i++)
+				for (int i = 0; i < Config.total_stage_count; i++)
 				{
 					stage_backgrounds[i].SetActive(i + 1 == stage_id);
 				}

@@ -28,7 +28,7 @@ public class MapStage : MonoBehaviour {
 	public void Refresh ()
 	{
 		// A stage unlocks after 12 kills per earlier stage: 24 total kills unlock stages up to 3.
-		can_enter = (Monster.TotalCount / 12 + 1) >= stage_id;
+		can_enter = (Monster.TotalCount / Config.monster_count_per_stage + 1) >= stage_id;
 		if (can_enter) {
 			lock_icon.SetActive (false);
 		} else {

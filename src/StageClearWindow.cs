@@ -60,12 +60,12 @@ public class StageClearWindow : MonoBehaviour {
 			int cur_mon_total_count = Monster.TotalCount;
 			// A stage counts as clear when the total kill count is a multiple of 12, e.g. 24 kills
 			// clears it, 25 does not.
-			bool is_stage_clear = cur_mon_total_count % 12 == 0;
-			Debug.LogFormat("is_stage_clear ? {0}, mon_total_count={1}, Config.monster_count_per_stage={2}", is_stage_clear, cur_mon_total_count, 12);
+			bool is_stage_clear = cur_mon_total_count % Config.monster_count_per_stage == 0;
+			Debug.LogFormat("is_stage_clear ? {0}, mon_total_count={1}, Config.monster_count_per_stage={2}", is_stage_clear, cur_mon_total_count, Config.monster_count_per_stage);
 			if (is_stage_clear == true) {
 				// Stages below 10 preview the next stage; stage 10 and above show the last-stage
 				// layer instead.
-				if (stage_id < 10) {
+				if (stage_id < Config.total_stage_count) {
 					StartCoroutine (Show_NextStageLayer(stage_id));
 				} else {
 					StartCoroutine (Show_LastStageLayer());
