@@ -16,16 +16,16 @@ public class AskWindow : MonoBehaviour {
 
     private void OnEnable()
 	{
-        background.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		no_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		yes_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        background.ButtonPressedEvent += OnButtonClick;
+		no_button.ButtonPressedEvent += OnButtonClick;
+		yes_button.ButtonPressedEvent += OnButtonClick;
 	}
 
 	private void OnDisable()
 	{
-		background.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		no_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		yes_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+		background.ButtonPressedEvent -= OnButtonClick;
+		no_button.ButtonPressedEvent -= OnButtonClick;
+		yes_button.ButtonPressedEvent -= OnButtonClick;
 	}
 
     void OnAndroidBackkey()

@@ -24,17 +24,17 @@ public class CollectionScene : MonoBehaviour {
 
     private void OnEnable()
 	{
-        left_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		right_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		exit_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        left_button.ButtonPressedEvent += OnButtonClick;
+		right_button.ButtonPressedEvent += OnButtonClick;
+		exit_button.ButtonPressedEvent += OnButtonClick;
         AndroidBackKey.AddHandler(OnAndroidBackKey);
 	}
 
 	private void OnDisable()
 	{
-		left_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		right_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-		exit_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+		left_button.ButtonPressedEvent -= OnButtonClick;
+		right_button.ButtonPressedEvent -= OnButtonClick;
+		exit_button.ButtonPressedEvent -= OnButtonClick;
         // Removing the handler here keeps a stale back-key callback from outliving the scene.
         AndroidBackKey.RemoveHandler(OnAndroidBackKey);
 
@@ -66,7 +66,7 @@ public class CollectionScene : MonoBehaviour {
         RefreshCoinBar();
         // This places the table at once with no tween. For example, stage 3 gives x = (3 - 1) * -7
         // = -14.
-        ExtendMethod.SetX(table_layer, (stage_id - 1) * -7);
+        table_layer.SetX((stage_id - 1) * -7);
         stage_backgrounds = new GameObject[Config.total_stage_count];
         for (int i = 0; i < Config.total_stage_count; i++)
         {

@@ -32,14 +32,14 @@ public class MonsterLayer : MonoBehaviour {
 
     private void OnEnable()
     {
-        close_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-        sell_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        close_button.ButtonPressedEvent += OnButtonClick;
+        sell_button.ButtonPressedEvent += OnButtonClick;
     }
 
     private void OnDisable()
     {
-        close_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
-        sell_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        close_button.ButtonPressedEvent -= OnButtonClick;
+        sell_button.ButtonPressedEvent -= OnButtonClick;
     }
 
     // Use this for initialization

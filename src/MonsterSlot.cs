@@ -21,12 +21,12 @@ public class MonsterSlot : MonoBehaviour {
     private void OnEnable()
     {
         // The popup opens on press-down rather than on release.
-        button.ButtonDownEvent += new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        button.ButtonDownEvent += OnButtonClick;
     }
 
     private void OnDisable()
     {
-        button.ButtonDownEvent -= new tk2dButton.ButtonHandlerDelegate(OnButtonClick);
+        button.ButtonDownEvent -= OnButtonClick;
     }
 
     // public =================================

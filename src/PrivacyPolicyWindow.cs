@@ -123,12 +123,12 @@ Park Jisoo (contact@ralritra.example)
 	/// </summary>
 	private void OnEnable()
 	{
-        ok_button.ButtonPressedEvent += new tk2dButton.ButtonHandlerDelegate(On_OkButtonClick);
+        ok_button.ButtonPressedEvent += On_OkButtonClick;
 	}
 
 	private void OnDisable()
 	{
-        ok_button.ButtonPressedEvent -= new tk2dButton.ButtonHandlerDelegate(On_OkButtonClick);
+        ok_button.ButtonPressedEvent -= On_OkButtonClick;
 	}
 
     private void Start()
