@@ -57,7 +57,7 @@ public class RalriTraNewGameAdPopup : MonoBehaviour {
         if (can_show) {
             root.SetActive(true);
             bool bIsKorea = Application.systemLanguage == SystemLanguage.Korean;
-            deco_ko.SetActive(bIsKorea ? true : false);
+            deco_ko.SetActive(bIsKorea);
             deco_en.SetActive(!bIsKorea);
 
             // The date is stored every time the popup shows, even when the once-a-day limit is
