@@ -12,7 +12,7 @@ public class Helper
 	}
 
 	// currently used. 현재 사용됨.
-	public static int GetLevelUpPriceLabel( LevelUpButton.ItemType item_type )
+	public static int GetLevelUpPrice( LevelUpButton.ItemType item_type )
 	{
 		int leveled_up_price = 0;
 

@@ -101,7 +101,7 @@ public class LevelUpButton : MonoBehaviour {
 		level_up_icon.DOKill ();
 		level_up_icon.position = level_up_icon_origin_pos;
 		int level = GetLevel ();
-		int price = Helper.GetLevelUpPriceLabel (item_type);
+		int price = Helper.GetLevelUpPrice (item_type);
 		int max_level = Loc.GetInt ("config__fly_item_max_level");
 		// The arrow bounces only when an upgrade is possible and affordable; a capped weapon hides
 		// it, and too few coins leave it still at its original spot.

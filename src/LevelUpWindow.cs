@@ -85,7 +85,7 @@ public class LevelUpWindow : MonoBehaviour {
 	int level_up_price;
 	void UpdatePrice ()
 	{
-		level_up_price = Helper.GetLevelUpPriceLabel(item_type);
+		level_up_price = Helper.GetLevelUpPrice(item_type);
 		level_up_price_label.text = level_up_price.ToString();
 		level_up_price_label.color = (DB.Coin >= level_up_price) ? Color.white : Color.red;
 	}

@@ -152,9 +152,9 @@ public class RuleTests : World {
 
 	[Fact]
 	public void LevelUpPricesStartTheWeaponAtLevelTwoAndCapIt () {
-		Assert.Equal (20, Helper.GetLevelUpPriceLabel (LevelUpButton.ItemType.Finger));
-		Assert.Equal (50, Helper.GetLevelUpPriceLabel (LevelUpButton.ItemType.Weapon));
-		Assert.Equal (30, Helper.GetLevelUpPriceLabel (LevelUpButton.ItemType.Coin));
+		Assert.Equal (20, Helper.GetLevelUpPrice (LevelUpButton.ItemType.Finger));
+		Assert.Equal (50, Helper.GetLevelUpPrice (LevelUpButton.ItemType.Weapon));
+		Assert.Equal (30, Helper.GetLevelUpPrice (LevelUpButton.ItemType.Coin));
 		DB.Coin = 1000;
 		DB.WeaponLevel = 4;
 		Stage (1);
